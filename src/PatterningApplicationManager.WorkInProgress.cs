@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+
+using Rendario.Applications.SAL.Infrastructure;
+
+using BeamType = Rendario.Common.Metadata.BeamType;
+
+namespace Rendario.Applications.SAL.Patterning
+{
+    /// <summary>
+    /// SAL.im Patterning Application Manager
+    /// </summary>
+    internal class PatterningApplicationManager
+    {
+        public PatterningApplicationManager()
+        {
+        }
+
+        public Dictionary<string, double> SetApplicationFileDepoRate(
+            string applicationName,
+            double correctionFactor)
+
+        {
+            // NYI
+            return null;
+        }
+
+        public double GetApplicationFileDepoRate(string applicationName)
+                       
+        {
+            // NYI
+            return 1.0;
+        }
+
+        /// <summary>
+        /// Gets the patterning applications listed in the offline configuration
+        /// </summary>
+        public IPatterningApplication[] GetPatterningApplications()
+        {
+            // The configuration is read again on every call, so each call returns newly created
+            // application objects in the configured file-name order.
+            List<string> fileNames = OffLineSalConfigurationSingleton.GetConfiguration().PatterningApplicationFileNames;
+            // An empty file-name list gives an empty array, never null.
+            IPatterningApplication[] applications = new IPatterningApplication[fileNames.Count];
+
+            for (int index = 0; index < fileNames.Count; index++)
+            {
+                // Each entry is built from its file name alone; no file content is checked here.
+                applications[index] = new PatterningApplication(fileNames[index]);
+            }
+
+            return applications;
+        }
+
+        /// <summary>
+        /// Gets the patterning application with the given name
+        /// </summary>
+        public IPatterningApplication GetPatterningApplicationByName(string applicationName)
+        {
+            // A negative index means not found; zero and above count as a match.
+            int index = FindPatternApplicationByName(applicationName);
+
+            if (index < 0)
+            {
+                string message = string.Format("Application '{0}' not found", applicationName);
+                // Callers get a SALPatterningException rather than null when the name is not
+                // matched.
+                throw new SALPatterningException(message);
+            }
+
+            // A new instance is returned on each call, so two lookups of the same name are never
+            // the same reference.
+            return new PatterningApplication(applicationName);
+        }
+
+        private int FindPatternApplicationByName(string applicationName)
+        {
+            int index = 0;
+            return index;
+        }
+    }
+}
