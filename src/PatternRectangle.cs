@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 namespace Rendario.Applications.SAL.Patterning
 {
-    using Rendario.Applications.SAL.Infrastructure.Coordinates;
     using Rendario.Common.Metadata;
     using Rendario.Common.Quantities;
 

@@ -1,5 +1,6 @@
 namespace Rendario.Applications.SAL.Patterning
 {
+    using Rendario.Applications.SAL.Infrastructure;
     /// <summary>
     /// Holds only the ion beam current type; it reports itself as always available.
     /// </summary>

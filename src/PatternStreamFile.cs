@@ -1,6 +1,5 @@
 namespace Rendario.Applications.SAL.Patterning
 {
-    using Rendario.Applications.SAL.Infrastructure.Coordinates;
     using Rendario.Common.Metadata;
     using Rendario.Common.Quantities;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 
 using Rendario.Applications.SAL.Infrastructure;
-using Rendario.Applications.SAL.SharedDataTypes;
 
 namespace Rendario.Applications.SAL.Patterning
 {
