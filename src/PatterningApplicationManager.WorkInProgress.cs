@@ -11,6 +11,8 @@ namespace Rendario.Applications.SAL.Patterning
     /// </summary>
     internal class PatterningApplicationManager
     {
+        private readonly Dictionary<string, double> correctionFactors = new Dictionary<string, double>();
+
         public PatterningApplicationManager()
         {
         }
@@ -20,15 +22,16 @@ namespace Rendario.Applications.SAL.Patterning
             double correctionFactor)
 
         {
-            // NYI
-            return null;
+            // The look-up refuses an application that is not configured.
+            GetPatterningApplicationByName(applicationName);
+            correctionFactors[applicationName] = correctionFactor;
+            return new Dictionary<string, double>(correctionFactors);
         }
 
         public double GetApplicationFileDepoRate(string applicationName)
                        
         {
-            // NYI
-            return 1.0;
+            return GetPatterningApplicationByName(applicationName).CorrectionFactor;
         }
 
         /// <summary>
@@ -44,8 +47,9 @@ namespace Rendario.Applications.SAL.Patterning
 
             for (int index = 0; index < fileNames.Count; index++)
             {
-                // Each entry is built from its file name alone; no file content is checked here.
-                applications[index] = new PatterningApplication(fileNames[index]);
+                // Each entry is built from its file name and stored correction factor; no file content is
+                // checked here.
+                applications[index] = new PatterningApplication(fileNames[index], GetCorrectionFactor(fileNames[index]));
             }
 
             return applications;
@@ -69,13 +73,22 @@ namespace Rendario.Applications.SAL.Patterning
 
             // A new instance is returned on each call, so two lookups of the same name are never
             // the same reference.
-            return new PatterningApplication(applicationName);
+            return new PatterningApplication(applicationName, GetCorrectionFactor(applicationName));
         }
 
         private int FindPatternApplicationByName(string applicationName)
         {
-            int index = 0;
+            int index = OffLineSalConfigurationSingleton.GetConfiguration().PatterningApplicationFileNames.IndexOf(applicationName);
             return index;
+        }
+
+        /// <summary>
+        /// The stored correction factor, or 1.0 where none was set.
+        /// </summary>
+        private double GetCorrectionFactor(string applicationName)
+        {
+            double correctionFactor;
+            return correctionFactors.TryGetValue(applicationName, out correctionFactor) ? correctionFactor : 1.0;
         }
     }
 }
