@@ -19,6 +19,7 @@ namespace Rendario.Applications.SAL.Patterning
         private readonly ISALConfiguration configuration;
         private readonly IPatternFactory patternFactory;
         private readonly PatterningWithDriftCorrection patterningWithDriftCorrection;
+        private readonly PatternList patternList = new PatternList();
 
         private bool isPaused = false;
         private bool isAborted = false;
@@ -54,8 +55,8 @@ namespace Rendario.Applications.SAL.Patterning
         public event EventHandler<Rendario.EventArgs<PatterningEngineState>> StateChanged;
         private void RaiseStateChanged()
         {
-            // Always reports the Ready state and 100 percent progress, whatever the engine is
-            // doing. Neither raiser is called in the code shown.
+            // Raised with ProgressChanged when a run finishes: the Ready state and 100 percent
+            // progress.
             if (StateChanged != null)
                 StateChanged(this, new Rendario.EventArgs<PatterningEngineState>(PatterningEngineState.Ready));
         }
@@ -79,17 +80,21 @@ namespace Rendario.Applications.SAL.Patterning
 
         [Tag("SalInterfaceMethod")]
         public void Add(IPattern pattern)
-        { }
+        {
+            patternList.Add(pattern);
+        }
 
         [Tag("SalInterfaceMethod")]
         public IPatternList GetAllPatterns()
         {
-            return new PatternList();
+            return patternList;
         }
 
         [Tag("SalInterfaceMethod")]
         public void RemoveAllPatterns()
-        { }
+        {
+            patternList.RemoveAll();
+        }
 
         /// <summary>
         /// The pattern list, mode and preserve flag are ignored. Every run is the same fixed
@@ -125,9 +130,8 @@ namespace Rendario.Applications.SAL.Patterning
                 {
                     var aborted = new SALPatterningAbortedException();
                     ExceptionPolicy.HandleException(aborted, "SalInterfaceExceptionPolicy");
-                    // An abort leaves execute set to true, so State keeps reporting Running until
-                    // another run finishes normally. isAborted is never cleared, so every later
-                    // run aborts on its first step.
+                    // An aborted run leaves the engine ready: no run, abort or pause flag stays set.
+                    execute = isAborted = isPaused = isTryPaused = false;
                     throw aborted;
                 }
                 // Either pause flag holds the run. Pause is undone only by Resume, and TryPause
@@ -139,11 +143,14 @@ namespace Rendario.Applications.SAL.Patterning
                     {
                         var aborted = new SALPatterningAbortedException();
                         ExceptionPolicy.HandleException(aborted, "SalInterfaceExceptionPolicy");
+                        execute = isAborted = isPaused = isTryPaused = false;
                         throw aborted;
                     }
                 }
             }
             execute = false;
+            RaiseStateChanged();
+            RaiseProgressChanged();
         }
 
         [Tag("SalInterfaceMethod")]
