@@ -183,6 +183,18 @@ namespace Rendario.Applications.SAL.Patterning
         /// <param name="y">The y value.</param>
         public override void AddOffset(Length x, Length y)
         {
+            // A new list, so a clone taken before the move keeps its own points.
+            List<Point<Length>> moved = new List<Point<Length>>();
+            foreach (Point<Length> point in this.points)
+            {
+                moved.Add(new Point<Length>(point.X + x, point.Y + y));
+            }
+
+            this.points = moved;
+            if (this.centerLocation.HasValue)
+            {
+                this.centerLocation = new Point<Length>(this.centerLocation.Value.X + x, this.centerLocation.Value.Y + y);
+            }
         }
 
         public override string ToString()

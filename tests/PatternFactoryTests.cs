@@ -59,5 +59,23 @@ namespace Rendario.Applications.SAL.Patterning.Tests
             Assert.Equal(1.0, (double)clone.CenterLocation.X);
             Assert.Equal(2.0, (double)clone.CenterLocation.Y);
         }
+
+        [Fact]
+        public void MovedPolygon_ReportsItsNewPointsAndCentre_AndItsCloneTheOld()
+        {
+            var points = new List<Point<Length>> { Host.At(0, 0), Host.At(2, 0), Host.At(1, 3) };
+            IPatternPolygon polygon = this.patterning.PatternFactory.CreatePolygon(BeamType.FIB, this.Silicon, points, new Length(1));
+            polygon.CenterLocation = Host.At(1, 1);
+            var clone = (IPatternPolygon)polygon.Clone();
+
+            polygon.AddOffset(10.0, 20.0);
+
+            Assert.Equal(new[] { 10.0, 20.0, 12.0, 20.0, 11.0, 23.0 }, polygon.Points.SelectMany(p => new[] { (double)p.X, (double)p.Y }));
+            Assert.Equal(11.0, (double)polygon.CenterLocation.Value.X);
+            Assert.Equal(21.0, (double)polygon.CenterLocation.Value.Y);
+            Assert.Equal(new[] { 0.0, 0.0, 2.0, 0.0, 1.0, 3.0 }, clone.Points.SelectMany(p => new[] { (double)p.X, (double)p.Y }));
+            Assert.Equal(1.0, (double)clone.CenterLocation.Value.X);
+            Assert.Equal("Polygon(x0=10 y0=20 x1=12 y1=20 x2=11 y2=23 d=1)", polygon.ToString());
+        }
     }
 }
