@@ -89,7 +89,7 @@ namespace Rendario.Applications.SAL.Patterning
             // A cloned copy is kept, so later changes to the caller's settings object do not reach
             // the stored rescan settings.
             this.grabSettings = (ImageGrabSettingsDcm)settings.ImageGrabSettings.Clone();
-            this.rescanImageUpdate = settings.RescanImageUpdate;
+            this.rescanImageUpdate = settings.RescanImageUpdate ?? this.RescanImageUpdateDefault;
             // A null update delegate falls back to the default, which reports only absolute drift.
             this.driftCoefficientsUpdate = settings.DriftCoefficientsUpdate ?? this.DriftCoefficientsUpdateDefault;
             this.predictive = settings.Predictive;
