@@ -47,8 +47,8 @@ namespace Rendario.Applications.SAL.Patterning
 
             for (int index = 0; index < fileNames.Count; index++)
             {
-                // Each entry is built from its file name and stored correction factor; no file content is
-                // checked here.
+                // Each entry is built from its file name and stored correction factor; no file
+                // content is checked here.
                 applications[index] = new PatterningApplication(fileNames[index], GetCorrectionFactor(fileNames[index]));
             }
 
