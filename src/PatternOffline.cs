@@ -290,20 +290,20 @@ namespace Rendario.Applications.SAL.Patterning
             // a centre of (10,20). Size must be set before this setter is used.
             set
             {
-                // Get rotation matrix
-                AppliedMath.MatrixRotD matrixRotD = new AppliedMath.MatrixRotD(new Types.Angle((double)(Quantity)rotation, Types.AngleUnit.Radians).GetValue(Types.AngleUnit.Degrees));
+                // Get the inverse of the getter's rotation matrix
+                AppliedMath.MatrixRotD matrixRotD = new AppliedMath.MatrixRotD(-new Types.Angle((double)(Quantity)rotation, Types.AngleUnit.Radians).GetValue(Types.AngleUnit.Degrees));
 
-                // Rotate center position to get position in view coordinates
-                Types.PointD point = matrixRotD * new Types.PointD((double)(Quantity)value.X, (double)(Quantity)value.Y);
-
-                // TopLeft position is center position - size/2
-                double positionX = point.X + (double)(Quantity)(Size.Width / 2.0);
+                // Center position in view coordinates is TopLeft position + size/2
+                double positionX = (double)(Quantity)value.X + (double)(Quantity)(Size.Width / 2.0);
 
                 // Note that Y cordinates are flipped (inverted)
-                double positionY = point.Y - (double)(Quantity)(Size.Height / 2.0);
+                double positionY = (double)(Quantity)value.Y - (double)(Quantity)(Size.Height / 2.0);
+
+                // Rotate back from view coordinates to get the center position
+                Types.PointD point = matrixRotD * new Types.PointD(positionX, positionY);
 
                 // Set center position based on given TopLeft Position
-                CenterLocation = new Point<Length>(new Length(positionX), new Length(positionY));
+                CenterLocation = new Point<Length>(new Length(point.X), new Length(point.Y));
             }
         }
         /// <summary>
@@ -427,9 +427,7 @@ namespace Rendario.Applications.SAL.Patterning
         /// </summary>
         public override string ToString()
         {
-            // The label says Rectangle even though this is a bitmap pattern, so logs show it under
-            // that name.
-            string objectDescription = string.Format("Rectangle(x={0} y={1} filename={2} rotation={3})", this.CenterLocation.X, this.CenterLocation.Y, filename, rotation);
+            string objectDescription = string.Format("Bitmap(x={0} y={1} filename={2} rotation={3})", this.CenterLocation.X, this.CenterLocation.Y, filename, rotation);
             return objectDescription;
         }
         #endregion

@@ -105,9 +105,8 @@ namespace Rendario.Applications.SAL.Patterning
         /// <returns>A valid a string representation.</returns>
         public override string ToString()
         {
-            // Prints with a "Rectangle" prefix even though this is a stream file pattern, and
-            // shows the position twice: as X/Y and as a whole.
-            string output = string.Format("Rectangle(x={0} y={1} filename={2} position={3} rotation={4})",
+            // Shows the position twice: as X/Y and as a whole.
+            string output = string.Format("StreamFile(x={0} y={1} filename={2} position={3} rotation={4})",
                 position.X, position.Y, filename, position, rotation);
 
             return output;

@@ -231,14 +231,13 @@ namespace Rendario.Applications.SAL.Patterning
         #region NotInterfaceMethods **************************************
 
         /// <summary>
-        /// State is derived from the flags. A run held by TryPause alone still reports Running,
-        /// because only isPaused yields Paused.
+        /// State is derived from the flags. A run held by Pause or TryPause reports Paused.
         /// </summary>
         public PatterningEngineState State
         {
             get
             {
-                if (execute && isPaused)
+                if (execute && (isPaused || isTryPaused))
                     return PatterningEngineState.Paused;
                 else if (execute && !isPaused)
                     return PatterningEngineState.Running;

@@ -24,6 +24,11 @@ namespace Rendario.Applications.SAL.Patterning.Tests
             Assert.Equal(20.0, (double)rectangle.CenterLocation.Y);
             Assert.Equal(8.0, (double)rectangle.TopLeftLocation.X);
             Assert.Equal(23.0, (double)rectangle.TopLeftLocation.Y);
+
+            IPatternRectangle rotated = this.patterning.PatternFactory.CreateRectangle(BeamType.FIB, this.Silicon, Host.At(8, 23), new Size<Length>(new Length(4), new Length(6)), new Length(1), new Angle(System.Math.PI / 2));
+
+            Assert.Equal(8.0, (double)rotated.TopLeftLocation.X, 9);
+            Assert.Equal(23.0, (double)rotated.TopLeftLocation.Y, 9);
         }
 
         [Fact]
