@@ -272,16 +272,16 @@ namespace Rendario.Applications.SAL.Patterning
             get
             {
                 // Get rotation matrix
-                AppliedMath.MatrixRotD matrixRotD = new AppliedMath.MatrixRotD(new Types.Angle((double)(Quantity)rotation, Types.AngleUnit.Radians).GetValue(Types.AngleUnit.Degrees));
+                AppliedMath.MatrixRotD matrixRotD = new AppliedMath.MatrixRotD(new Types.Angle((double)rotation, Types.AngleUnit.Radians).GetValue(Types.AngleUnit.Degrees));
 
                 // Rotate center position to get position in view coordinates
-                Types.PointD point = matrixRotD * new Types.PointD((double)(Quantity)centerLocation.X, (double)(Quantity)centerLocation.Y);
+                Types.PointD point = matrixRotD * new Types.PointD((double)centerLocation.X, (double)centerLocation.Y);
 
                 // TopLeft position is center position - size/2
-                double positionX = point.X - (double)(Quantity)(Size.Width / 2.0);
+                double positionX = point.X - (double)(Size.Width / 2.0);
 
                 // Note that Y cordinates are flipped (inverted)
-                double positionY = point.Y + (double)(Quantity)(Size.Height / 2.0);
+                double positionY = point.Y + (double)(Size.Height / 2.0);
 
                 // return CenterLocation - Size/2
                 return new Point<Length>(new Length(positionX), new Length(positionY));
@@ -291,13 +291,13 @@ namespace Rendario.Applications.SAL.Patterning
             set
             {
                 // Get the inverse of the getter's rotation matrix
-                AppliedMath.MatrixRotD matrixRotD = new AppliedMath.MatrixRotD(-new Types.Angle((double)(Quantity)rotation, Types.AngleUnit.Radians).GetValue(Types.AngleUnit.Degrees));
+                AppliedMath.MatrixRotD matrixRotD = new AppliedMath.MatrixRotD(-new Types.Angle((double)rotation, Types.AngleUnit.Radians).GetValue(Types.AngleUnit.Degrees));
 
                 // Center position in view coordinates is TopLeft position + size/2
-                double positionX = (double)(Quantity)value.X + (double)(Quantity)(Size.Width / 2.0);
+                double positionX = (double)value.X + (double)(Size.Width / 2.0);
 
                 // Note that Y cordinates are flipped (inverted)
-                double positionY = (double)(Quantity)value.Y - (double)(Quantity)(Size.Height / 2.0);
+                double positionY = (double)value.Y - (double)(Size.Height / 2.0);
 
                 // Rotate back from view coordinates to get the center position
                 Types.PointD point = matrixRotD * new Types.PointD(positionX, positionY);
@@ -341,7 +341,7 @@ namespace Rendario.Applications.SAL.Patterning
         /// </summary>
         protected double GetFlippedRotation()
         {
-            Types.Angle rotationFlipped = new Types.Angle(360, Types.AngleUnit.Degrees) - new Types.Angle((double)(Quantity)rotation, Types.AngleUnit.Radians);
+            Types.Angle rotationFlipped = new Types.Angle(360, Types.AngleUnit.Degrees) - new Types.Angle((double)rotation, Types.AngleUnit.Radians);
 
             return rotationFlipped.GetValue(Types.AngleUnit.Radians);
         }
