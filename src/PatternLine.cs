@@ -169,15 +169,13 @@ namespace Rendario.Applications.SAL.Patterning
         {
             // Only the end points and depth are printed; overlap, pitch, length and diameter are
             // left out.
-            string output = string.Format(
+            return string.Format(
                 "Line(x0={0} y0={1} x1={2} y1={3} d={4})",
                 this.startPosition.X,
                 this.startPosition.Y,
                 this.endPosition.X,
                 this.endPosition.Y,
                 this.depth);
-
-            return output;
         }
     }
 }

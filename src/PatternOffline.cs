@@ -427,8 +427,7 @@ namespace Rendario.Applications.SAL.Patterning
         /// </summary>
         public override string ToString()
         {
-            string objectDescription = string.Format("Bitmap(x={0} y={1} filename={2} rotation={3})", this.CenterLocation.X, this.CenterLocation.Y, filename, rotation);
-            return objectDescription;
+            return string.Format("Bitmap(x={0} y={1} filename={2} rotation={3})", this.CenterLocation.X, this.CenterLocation.Y, filename, rotation);
         }
         #endregion
     }
@@ -643,8 +642,7 @@ namespace Rendario.Applications.SAL.Patterning
         /// </summary>
         public override string ToString()
         {
-            string objectDescription = string.Format("Circle(x={0} y={1} innerDia={2} outerDia={3} depth={4})", centerLocation.X, centerLocation.Y, innerDiameter, outerDiameter, depth);
-            return objectDescription;
+            return string.Format("Circle(x={0} y={1} innerDia={2} outerDia={3} depth={4})", centerLocation.X, centerLocation.Y, innerDiameter, outerDiameter, depth);
         }
         #endregion
     }
@@ -691,8 +689,7 @@ namespace Rendario.Applications.SAL.Patterning
         /// </summary>
         public override string ToString()
         {
-            string objectDescription = string.Format("CleaningCrossSection(x={0} y={1} w={2} h={3} d={4})", centerLocation.X, centerLocation.Y, size.Width, size.Height, depth);
-            return objectDescription;
+            return string.Format("CleaningCrossSection(x={0} y={1} w={2} h={3} d={4})", centerLocation.X, centerLocation.Y, size.Width, size.Height, depth);
         }
         #endregion
     }

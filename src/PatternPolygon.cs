@@ -204,12 +204,10 @@ namespace Rendario.Applications.SAL.Patterning
             // its index, e.g. "x0=… y0=… ".
             for (int i = 0; i < this.points.Count; i++)
             {
-                string output = string.Format("x{0}={1} y{2}={3} ", i, this.points[i].X, i, this.points[i].Y);
-                sb.Append(output);
+                sb.Append(string.Format("x{0}={1} y{2}={3} ", i, this.points[i].X, i, this.points[i].Y));
             }
 
-            string depth = string.Format("d={0})", this.depth);
-            sb.Append(depth);
+            sb.Append(string.Format("d={0})", this.depth));
 
             return sb.ToString();
         }

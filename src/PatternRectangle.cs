@@ -71,10 +71,8 @@ namespace Rendario.Applications.SAL.Patterning
         public override string ToString()
         {
             // The position printed is the center, not a corner.
-            string output = string.Format("Rectangle(x={0} y={1} w={2} h={3} d={4})",
+            return string.Format("Rectangle(x={0} y={1} w={2} h={3} d={4})",
                 this.centerLocation.X, this.centerLocation.Y, this.size.Width, this.size.Height, this.depth);
-
-            return output;
         }
     }
 }

@@ -102,10 +102,8 @@ namespace Rendario.Applications.SAL.Patterning
         public override string ToString()
         {
             // The text has the same layout as for a rectangle, with only the prefix changed.
-            string output = string.Format("RegularCrossSection(x={0} y={1} w={2} h={3} d={4})",
+            return string.Format("RegularCrossSection(x={0} y={1} w={2} h={3} d={4})",
                 this.centerLocation.X, this.centerLocation.Y, this.size.Width, this.size.Height, this.depth);
-
-            return output;
         }
     }
 }

@@ -106,10 +106,8 @@ namespace Rendario.Applications.SAL.Patterning
         public override string ToString()
         {
             // Shows the position twice: as X/Y and as a whole.
-            string output = string.Format("StreamFile(x={0} y={1} filename={2} position={3} rotation={4})",
+            return string.Format("StreamFile(x={0} y={1} filename={2} position={3} rotation={4})",
                 position.X, position.Y, filename, position, rotation);
-
-            return output;
         }
     }
 }
