@@ -78,8 +78,7 @@ namespace Rendario.Applications.SAL.Patterning
 
         private int FindPatternApplicationByName(string applicationName)
         {
-            int index = OffLineSalConfigurationSingleton.GetConfiguration().PatterningApplicationFileNames.IndexOf(applicationName);
-            return index;
+            return OffLineSalConfigurationSingleton.GetConfiguration().PatterningApplicationFileNames.IndexOf(applicationName);
         }
 
         /// <summary>

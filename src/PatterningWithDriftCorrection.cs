@@ -129,9 +129,8 @@ namespace Rendario.Applications.SAL.Patterning
             // width 1024 gives 0.25.
             Rect reducedAreaRegion = new Rect(rect.X / width, rect.Y / height, rect.Width / width, rect.Height / height);
 
-            ImageGrabSettings mod = new ImageGrabSettings(this.grabSettings);
-            mod.ReducedAreaRegion = reducedAreaRegion;
-            ImageGrabSettings settings = mod;
+            ImageGrabSettings settings = new ImageGrabSettings(this.grabSettings);
+            settings.ReducedAreaRegion = reducedAreaRegion;
 
             // Quad index 0 simulates an SEM image; every other index simulates FIB.
             this.rescanImage = DataSimulation.GetImage(this.quadIndex == 0 ? BeamType.SEM : BeamType.FIB, settings);
@@ -198,7 +197,7 @@ namespace Rendario.Applications.SAL.Patterning
         private DcmDriftCoefficientsData DriftCoefficientsUpdateDefault(DcmDriftCoefficientParameters parameters)
         {
             // Only the constant terms carry drift; all higher-order coefficients are zero.
-            DcmDriftCoefficientsData dcmDriftCoefficientsData = new DcmDriftCoefficientsData
+            return new DcmDriftCoefficientsData
             {
                 X0 = parameters.AbsoluteDriftX,
                 Y0 = parameters.AbsoluteDriftY,
@@ -209,7 +208,6 @@ namespace Rendario.Applications.SAL.Patterning
                 Y2 = 0.0,
                 Y3 = 0.0
             };
-            return dcmDriftCoefficientsData;
         }
 
     }
